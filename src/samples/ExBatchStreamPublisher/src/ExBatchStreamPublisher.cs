@@ -37,7 +37,7 @@ namespace GarnoNia.Nirvana.Samples
 
 
             IEnumerable<IDataStream> streams = ds.Root.Streams;
-            String[] streamNames = Enumerable.ToArray(Enumerable.Select(streams, (s) => s.Name));
+            String[] streamNames = streams.Select((s) => s.Name).ToArray();
 
             if (broadcastToAll)
             {
